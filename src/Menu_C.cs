@@ -346,26 +346,27 @@ public class Menu_C : Screen_C
             long playerCount = 0;
 
             // Screens 1-5 read the global per-level player stat, and screen 7 reads this user's
-            // custom-levels-played count. Any other screen leaves the count at 0.
+            // custom-levels-played count. Any other screen, or a stat missing while Steam is not
+            // running, leaves the count at 0.
             switch (currentScreen)
             {
                 case 1:
-                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_1).currentLongValue;
+                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_1)?.currentLongValue ?? 0;
                     break;
                 case 2:
-                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_2).currentLongValue;
+                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_2)?.currentLongValue ?? 0;
                     break;
                 case 3:
-                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_3).currentLongValue;
+                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_3)?.currentLongValue ?? 0;
                     break;
                 case 4:
-                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_4).currentLongValue;
+                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_4)?.currentLongValue ?? 0;
                     break;
                 case 5:
-                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_5).currentLongValue;
+                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_GLOBAL_INT_PLAYERS_LEVEL_5)?.currentLongValue ?? 0;
                     break;
                 case 7:
-                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_USER_INT_CUSTOM_LEVELS_PLAYED).currentIntValue;
+                    playerCount = SteamStatsAchievements.Instance.GetStatFromID(StatID.ST_USER_INT_CUSTOM_LEVELS_PLAYED)?.currentIntValue ?? 0;
                     break;
             }
 

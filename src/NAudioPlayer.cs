@@ -12,7 +12,7 @@ public static class NAudioPlayer
     public static AudioClip FromMp3Data( byte[] data )
     {
         var mp3Stream = new MemoryStream( data );
-        Mp3FileReader mp3File = new Mp3FileReader( mp3Stream );
+        Mp3FileReaderBase mp3File = new Mp3FileReaderBase( mp3Stream, wf => new Mp3FrameDecompressor( wf ) );
 
         WaveStream pcmStream = WaveFormatConversionStream.CreatePcmStream( mp3File ); 
 

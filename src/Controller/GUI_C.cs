@@ -83,6 +83,7 @@ namespace Controller
 			rankLabel = GameObject.Find("Rank Label").GetComponent<Text>();
 			yourRankIsLabel = GameObject.Find("Your Rank Is Label").GetComponent<Text>();
 			rankAdjectiveLabel = GameObject.Find("Rank Adjective Label").GetComponent<Text>();
+			messageLabel = GameObject.Find("Message Label").GetComponent<Text>();
 
 			streakNumberLabel.enabled = false;
 			SetComboNumerPosition();

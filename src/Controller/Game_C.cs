@@ -137,6 +137,8 @@ namespace Controller {
 				goWalls.GetComponent<Animator>().SetInteger("phase", 5);
 			}
 
+			compAudio.time = startTime;
+
 			if (waitToStartPattern != 0)
 			{
 				StartCoroutine(WaitForSpawningPattern(waitToStartPattern));
@@ -179,6 +181,8 @@ namespace Controller {
 
 		private void Update()
 		{
+			songPosition = compAudio.time;
+
 			if (!hasLost && canCount)
 			{
 				// Check if level should keep counting, levels have different end conditions
