@@ -32,7 +32,7 @@ public static class Host
         Host.autoplay = autoplay;
         Host.mobile = mobile;
         Engine.Reset();
-        SteamClient.Start(!noSteam);
+        InProcessSteam.Start(!noSteam);
         Scenes.Register();
         SceneManager.LoadScene(firstScene);
     }

@@ -127,7 +127,7 @@ namespace Steamworks
         public static Callback<T> Create(Action<T> handler)
         {
             Callback<T> callback = new Callback<T> { handler = handler };
-            SteamClient.callbacks.Add(callback);
+            InProcessSteam.callbacks.Add(callback);
             return callback;
         }
 
@@ -151,8 +151,8 @@ namespace Steamworks
         public void Set(SteamAPICall_t hAPICall)
         {
             call = hAPICall.m_SteamAPICall;
-            if (!SteamClient.callResults.Contains(this))
-                SteamClient.callResults.Add(this);
+            if (!InProcessSteam.callResults.Contains(this))
+                InProcessSteam.callResults.Add(this);
         }
 
         void ICallback.Dispatch(object result)
@@ -165,7 +165,7 @@ namespace Steamworks
     /// <summary>
     /// What the Steam client holds for this user while the program runs.
     /// </summary>
-    public static class SteamClient
+    public static class InProcessSteam
     {
         internal const uint appId = 480;
         internal const ulong userId = 76561197960287930;
@@ -236,39 +236,39 @@ namespace Steamworks
 
     public static class SteamAPI
     {
-        public static bool Init() => SteamClient.running;
+        public static bool Init() => InProcessSteam.running;
 
-        public static void RunCallbacks() => SteamClient.RunCallbacks();
+        public static void RunCallbacks() => InProcessSteam.RunCallbacks();
     }
 
     public static class SteamUtils
     {
-        public static AppId_t GetAppID() => new AppId_t { m_AppId = SteamClient.appId };
+        public static AppId_t GetAppID() => new AppId_t { m_AppId = InProcessSteam.appId };
     }
 
     public static class SteamFriends
     {
         public static string GetPersonaName() => Environment.UserName;
 
-        public static string GetFriendPersonaName(CSteamID steamIDFriend) => steamIDFriend.m_SteamID == SteamClient.userId ? Environment.UserName : "";
+        public static string GetFriendPersonaName(CSteamID steamIDFriend) => steamIDFriend.m_SteamID == InProcessSteam.userId ? Environment.UserName : "";
     }
 
     public static class SteamUserStats
     {
-        private static ulong GameId => SteamClient.appId;
+        private static ulong GameId => InProcessSteam.appId;
 
         public static bool RequestCurrentStats()
         {
-            SteamClient.Post(new UserStatsReceived_t { m_nGameID = GameId, m_eResult = EResult.k_EResultOK });
+            InProcessSteam.Post(new UserStatsReceived_t { m_nGameID = GameId, m_eResult = EResult.k_EResultOK });
             return true;
         }
 
         public static SteamAPICall_t RequestGlobalStats(int nHistoryDays) =>
-            SteamClient.Finish(new GlobalStatsReceived_t { m_nGameID = GameId, m_eResult = EResult.k_EResultOK });
+            InProcessSteam.Finish(new GlobalStatsReceived_t { m_nGameID = GameId, m_eResult = EResult.k_EResultOK });
 
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            pbAchieved = SteamClient.achievements.Contains(pchName);
+            pbAchieved = InProcessSteam.achievements.Contains(pchName);
             return true;
         }
 
@@ -277,104 +277,104 @@ namespace Steamworks
 
         public static bool SetAchievement(string pchName)
         {
-            if (SteamClient.achievements.Add(pchName))
-                SteamClient.unstoredAchievements.Add(pchName);
+            if (InProcessSteam.achievements.Add(pchName))
+                InProcessSteam.unstoredAchievements.Add(pchName);
             return true;
         }
 
-        public static bool GetStat(string pchName, out int pData) => SteamClient.intStats.TryGetValue(pchName, out pData) || true;
+        public static bool GetStat(string pchName, out int pData) => InProcessSteam.intStats.TryGetValue(pchName, out pData) || true;
 
-        public static bool GetStat(string pchName, out float pData) => SteamClient.floatStats.TryGetValue(pchName, out pData) || true;
+        public static bool GetStat(string pchName, out float pData) => InProcessSteam.floatStats.TryGetValue(pchName, out pData) || true;
 
         public static bool SetStat(string pchName, int nData)
         {
-            SteamClient.intStats[pchName] = nData;
+            InProcessSteam.intStats[pchName] = nData;
             return true;
         }
 
         public static bool SetStat(string pchName, float fData)
         {
-            SteamClient.floatStats[pchName] = fData;
+            InProcessSteam.floatStats[pchName] = fData;
             return true;
         }
 
         // This user is the only one, so a global stat is what this user stored.
         public static bool GetGlobalStat(string pchStatName, out long pData)
         {
-            pData = SteamClient.storedIntStats.TryGetValue(pchStatName, out int value) ? value : 0;
+            pData = InProcessSteam.storedIntStats.TryGetValue(pchStatName, out int value) ? value : 0;
             return true;
         }
 
         public static bool GetGlobalStat(string pchStatName, out double pData)
         {
-            pData = SteamClient.storedFloatStats.TryGetValue(pchStatName, out float value) ? value : 0;
+            pData = InProcessSteam.storedFloatStats.TryGetValue(pchStatName, out float value) ? value : 0;
             return true;
         }
 
         public static bool StoreStats()
         {
-            SteamClient.storedIntStats = new Dictionary<string, int>(SteamClient.intStats);
-            SteamClient.storedFloatStats = new Dictionary<string, float>(SteamClient.floatStats);
-            SteamClient.Post(new UserStatsStored_t { m_nGameID = GameId, m_eResult = EResult.k_EResultOK });
-            foreach (string achievement in SteamClient.unstoredAchievements)
-                SteamClient.Post(new UserAchievementStored_t { m_nGameID = GameId, m_rgchAchievementName = achievement });
-            SteamClient.unstoredAchievements.Clear();
+            InProcessSteam.storedIntStats = new Dictionary<string, int>(InProcessSteam.intStats);
+            InProcessSteam.storedFloatStats = new Dictionary<string, float>(InProcessSteam.floatStats);
+            InProcessSteam.Post(new UserStatsStored_t { m_nGameID = GameId, m_eResult = EResult.k_EResultOK });
+            foreach (string achievement in InProcessSteam.unstoredAchievements)
+                InProcessSteam.Post(new UserAchievementStored_t { m_nGameID = GameId, m_rgchAchievementName = achievement });
+            InProcessSteam.unstoredAchievements.Clear();
             return true;
         }
 
         public static bool ResetAllStats(bool bAchievementsToo)
         {
-            SteamClient.intStats.Clear();
-            SteamClient.floatStats.Clear();
+            InProcessSteam.intStats.Clear();
+            InProcessSteam.floatStats.Clear();
             if (bAchievementsToo)
-                SteamClient.achievements.Clear();
+                InProcessSteam.achievements.Clear();
             return StoreStats();
         }
 
         // Leaderboards are made when first asked for, as if set up on the partner site.
         public static SteamAPICall_t FindLeaderboard(string pchLeaderboardName)
         {
-            if (!SteamClient.leaderboards.Contains(pchLeaderboardName))
+            if (!InProcessSteam.leaderboards.Contains(pchLeaderboardName))
             {
-                SteamClient.leaderboards.Add(pchLeaderboardName);
-                SteamClient.scores.Add(new Dictionary<ulong, int>());
+                InProcessSteam.leaderboards.Add(pchLeaderboardName);
+                InProcessSteam.scores.Add(new Dictionary<ulong, int>());
             }
-            ulong handle = (ulong)SteamClient.leaderboards.IndexOf(pchLeaderboardName) + 1;
-            return SteamClient.Finish(new LeaderboardFindResult_t { m_hSteamLeaderboard = new SteamLeaderboard_t { m_SteamLeaderboard = handle }, m_bLeaderboardFound = 1 });
+            ulong handle = (ulong)InProcessSteam.leaderboards.IndexOf(pchLeaderboardName) + 1;
+            return InProcessSteam.Finish(new LeaderboardFindResult_t { m_hSteamLeaderboard = new SteamLeaderboard_t { m_SteamLeaderboard = handle }, m_bLeaderboardFound = 1 });
         }
 
         private static Dictionary<ulong, int> Scores(SteamLeaderboard_t board) =>
-            board.m_SteamLeaderboard >= 1 && board.m_SteamLeaderboard <= (ulong)SteamClient.scores.Count ? SteamClient.scores[(int)board.m_SteamLeaderboard - 1] : null;
+            board.m_SteamLeaderboard >= 1 && board.m_SteamLeaderboard <= (ulong)InProcessSteam.scores.Count ? InProcessSteam.scores[(int)board.m_SteamLeaderboard - 1] : null;
 
         public static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardUploadScoreMethod eLeaderboardUploadScoreMethod, int nScore, int[] pScoreDetails, int cScoreDetailsCount)
         {
             Dictionary<ulong, int> scores = Scores(hSteamLeaderboard);
             if (scores == null)
-                return SteamClient.Finish(null);
+                return InProcessSteam.Finish(null);
             // Keep best: a lower score than the one kept leaves it.
-            if (!scores.TryGetValue(SteamClient.userId, out int kept) || nScore > kept)
-                scores[SteamClient.userId] = nScore;
-            return SteamClient.Finish(new LeaderboardScoreUploaded_t { m_nScore = nScore });
+            if (!scores.TryGetValue(InProcessSteam.userId, out int kept) || nScore > kept)
+                scores[InProcessSteam.userId] = nScore;
+            return InProcessSteam.Finish(new LeaderboardScoreUploaded_t { m_nScore = nScore });
         }
 
         public static SteamAPICall_t DownloadLeaderboardEntries(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardDataRequest eLeaderboardDataRequest, int nRangeStart, int nRangeEnd)
         {
             Dictionary<ulong, int> scores = Scores(hSteamLeaderboard);
             if (scores == null)
-                return SteamClient.Finish(null);
+                return InProcessSteam.Finish(null);
             List<LeaderboardEntry_t> ranked = scores.OrderByDescending(s => s.Value)
                 .Select((s, i) => new LeaderboardEntry_t { m_steamIDUser = new CSteamID { m_SteamID = s.Key }, m_nGlobalRank = i + 1, m_nScore = s.Value })
                 .Where(e => e.m_nGlobalRank >= nRangeStart && e.m_nGlobalRank <= nRangeEnd).ToList();
-            SteamClient.downloads.Add(ranked);
-            return SteamClient.Finish(new LeaderboardScoresDownloaded_t
+            InProcessSteam.downloads.Add(ranked);
+            return InProcessSteam.Finish(new LeaderboardScoresDownloaded_t
             {
-                m_hSteamLeaderboardEntries = new SteamLeaderboardEntries_t { m_SteamLeaderboardEntries = (ulong)SteamClient.downloads.Count }
+                m_hSteamLeaderboardEntries = new SteamLeaderboardEntries_t { m_SteamLeaderboardEntries = (ulong)InProcessSteam.downloads.Count }
             });
         }
 
         public static bool GetDownloadedLeaderboardEntry(SteamLeaderboardEntries_t hSteamLeaderboardEntries, int index, out LeaderboardEntry_t pLeaderboardEntry, int[] pDetails, int cDetailsMax)
         {
-            List<LeaderboardEntry_t> entries = SteamClient.downloads[(int)hSteamLeaderboardEntries.m_SteamLeaderboardEntries - 1];
+            List<LeaderboardEntry_t> entries = InProcessSteam.downloads[(int)hSteamLeaderboardEntries.m_SteamLeaderboardEntries - 1];
             pLeaderboardEntry = index < entries.Count ? entries[index] : default;
             return index < entries.Count;
         }
