@@ -90,6 +90,10 @@ public class CustomScreen : Screen_C
 			// wall sprite.
 			GameObject go = GameObject.Find("Screen " + numberOfLevels);
             go.transform.Find("Wall").GetComponent<SpriteRenderer>().sprite = this.sprWallLeftTopBot;
+
+			// Start showed the arrows before the levels were counted, so the remembered screen may
+			// be the last one.
+			goRightArrow.SetActive(currentScreen != numberOfLevels);
 		}
     }
 

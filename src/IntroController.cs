@@ -37,7 +37,7 @@ public class IntroController : MonoBehaviour {
 
   void Update(){
     //Delete data (debug)
-    if (Input.GetKeyDown(KeyCode.P)){
+    if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.P)){
       SaveLoad.Instance.DeleteData();
     }
     if (Input.anyKeyDown){

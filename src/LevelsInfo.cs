@@ -63,11 +63,6 @@ public class LevelsInfo : MonoBehaviour {
     level5Unlocked = SaveLoad.Instance.GetCompletedStatusFromOriginalLevel(4);
     level6Unlocked = SaveLoad.Instance.GetCompletedStatusFromOriginalLevel(5);
 
-    level2Unlocked = true;
-    level3Unlocked = true;
-    level4Unlocked = false;
-    level5Unlocked = false;
-    level6Unlocked = true;
     level7Unlocked = true;
     level8Unlocked = false;
   }

@@ -114,14 +114,19 @@ public class Menu_C : Screen_C
     }
 
     /// <summary>
-    /// These keys toggle the tutorial flag, award the achievements for levels 1-5, and reset all
-    /// stats and achievements.
+    /// These keys toggle the tutorial flag and, in development builds, award the achievements for
+    /// levels 1-5 and reset all stats and achievements.
     /// </summary>
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.T))
         {
             Overlord.Instance.showTutorial = !Overlord.Instance.showTutorial;
+        }
+
+        if (!Debug.isDebugBuild)
+        {
+            return;
         }
 
         if (Input.GetKeyDown(KeyCode.Alpha1))

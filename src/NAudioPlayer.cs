@@ -12,9 +12,9 @@ public static class NAudioPlayer
     public static AudioClip FromMp3Data( byte[] data )
     {
         var mp3Stream = new MemoryStream( data );
-        Mp3FileReaderBase mp3File = new Mp3FileReaderBase( mp3Stream, wf => new Mp3FrameDecompressor( wf ) );
+        using Mp3FileReaderBase mp3File = new Mp3FileReaderBase( mp3Stream, wf => new Mp3FrameDecompressor( wf ) );
 
-        WaveStream pcmStream = WaveFormatConversionStream.CreatePcmStream( mp3File ); 
+        using WaveStream pcmStream = WaveFormatConversionStream.CreatePcmStream( mp3File ); 
 
         WAV wav = new WAV( AudioMemStream( pcmStream ).ToArray() );
 
@@ -28,8 +28,8 @@ public static class NAudioPlayer
     }
 
     /// <summary>
-    /// Reads the whole stream in one call after rewinding to position 0. Convert.ToInt32 throws for
-    /// streams longer than int.MaxValue bytes.
+    /// Reads the whole stream after rewinding to position 0, and writes only what was read.
+    /// Convert.ToInt32 throws for streams longer than int.MaxValue bytes.
     /// </summary>
     private static MemoryStream AudioMemStream( WaveStream waveStream )
     {
@@ -38,8 +38,8 @@ public static class NAudioPlayer
         {
             byte[] bytes = new byte[waveStream.Length];
             waveStream.Position = 0;
-            waveStream.Read( bytes, 0, Convert.ToInt32( waveStream.Length ) );
-            waveStreamWriter.Write( bytes, 0, bytes.Length );
+            int length = waveStream.ReadAtLeast( bytes, Convert.ToInt32( waveStream.Length ), false );
+            waveStreamWriter.Write( bytes, 0, length );
             waveStreamWriter.Flush();
         }
         return outputStream;

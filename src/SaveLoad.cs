@@ -151,7 +151,7 @@ public class SaveLoad : MonoBehaviour {
 		LevelData level = GetLevel(id, isCustom);
 
 		if (level != null) {
-			level.bestTime = time;
+			level.bestTime = (level.bestTime > time)? level.bestTime : time;
 			level.bestRank = (level.bestRank > rank)? level.bestRank : rank;
 			level.isCompleted = true;
 		} else {

@@ -92,9 +92,8 @@ public class SteamStatsAchievements : MonoBehaviour
             //Be sure steam is intialized before we request our stats
             if (!SteamManager.Initialized)
             {
-                // Marked as requested even when Steam is down, so no request is ever sent in this
-                // case, even if Steam initializes later.
-                hasRequestedStats = true;
+                // Not marked as requested while Steam is down, so the request is sent once Steam
+                // initializes.
                 return;
             }
 
@@ -343,10 +342,10 @@ public class SteamStatsAchievements : MonoBehaviour
                 if (stat.isGlobal)
                 {
                     stat.currentLongValue += modification;
-                    // Only the 32-bit range can be sent to SetStat; e.g. a total of 3,000,000,000
-                    // does not fit in an int.
-                    int longValueToInt = (int)stat.currentLongValue;
-                    statUpdatedSuccessful = SteamUserStats.SetStat(stat.ID, longValueToInt);
+                    // The global total sums every player's own stat, so only this user's own value
+                    // changes.
+                    SteamUserStats.GetStat(stat.ID, out int ownValue);
+                    statUpdatedSuccessful = SteamUserStats.SetStat(stat.ID, ownValue + modification);
                 }
                 else
                 {
@@ -381,8 +380,8 @@ public class SteamStatsAchievements : MonoBehaviour
                 if (stat.isGlobal)
                 {
                     stat.currentDoubleValue += modification;
-                    float longValueToFloat = (float)stat.currentDoubleValue;
-                    statUpdatedSuccessful = SteamUserStats.SetStat(stat.ID, longValueToFloat);
+                    SteamUserStats.GetStat(stat.ID, out float ownValue);
+                    statUpdatedSuccessful = SteamUserStats.SetStat(stat.ID, ownValue + modification);
                 }
                 else
                 {

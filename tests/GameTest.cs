@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(Path.Combine(home, "Documents"));
         Environment.SetEnvironmentVariable("HOME", home);
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
+        Debug.isDebugBuild = true;
         Console.SetOut(log);
     }
 
@@ -44,11 +45,14 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// From the menu, shoots right to the level's screen and up to play it.
+    /// With the levels before it cleared, shoots right from the menu to the level's screen and up to
+    /// play it.
     /// </summary>
     protected static void PlayLevel(int level, bool autoplay = false, bool mobile = false)
     {
         Host.Boot("Menu Screen", autoplay, false, mobile);
+        for (int i = 1; i < level; i++)
+            SaveLoad.Instance.SetLevelAsCompleted(i, 64 + i / 10f, 0, false);
         Host.Wait(0.1f);
         for (int i = 0; i < level; i++)
             Keys("D", 0.3f);

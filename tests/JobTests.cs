@@ -51,10 +51,13 @@ public class JobTests : GameTest
         Host.Wait(1);
         Assert.Equal(1, intro.color.a);
 
+        Debug.isDebugBuild = false;
+        Keys("P");
+        Assert.True(File.Exists(SavePath));
+        Assert.Equal("Intro Screen", Scene);
+        Debug.isDebugBuild = true;
         Keys("P");
         Assert.False(File.Exists(SavePath));
-        Assert.Equal("Intro Screen", Scene);
-        Keys("A");
         Assert.Equal("Title Screen", Scene);
         Assert.Equal("Press any key", TextOf("Label Desktop").text);
         Assert.Null(GameObject.Find("Mobile"));
@@ -87,8 +90,10 @@ public class JobTests : GameTest
     {
         Host.Boot("Menu Screen");
         Host.Wait(0.1f);
+        SaveLoad.Instance.SetLevelAsCompleted(1, 64.1f, 0, false);
         SaveLoad.Instance.SetLevelAsCompleted(2, 64.2f, 3, false);
-        SaveLoad.Instance.SetBestTime(3, 12.34f);
+        SaveLoad.Instance.SetLevelAsCompleted(3, 64.3f, 0, false);
+        SaveLoad.Instance.SetBestTime(4, 12.34f);
         SteamLeaderboards.Instance.UploadScore(70.04f);
         Keys("R");
         Menu_C menu = Menu_C.Instance;
@@ -102,13 +107,15 @@ public class JobTests : GameTest
         Keys("D", 0.3f);
         Assert.Equal("rank_A+", menu.goDone.GetComponent<SpriteRenderer>().sprite.name);
         Keys("D", 0.3f);
+        Keys("D", 0.3f);
         Assert.Equal("12.3", menu.textTimer.text);
+        Assert.True(menu.goUpArrow.activeSelf);
         Keys("D", 0.3f);
         Assert.True(menu.goNope.activeSelf);
         Assert.False(menu.goUpArrow.activeSelf);
         Keys("D", 0.3f);
-        Keys("D", 0.3f);
         Assert.True(menu.goEndless.activeSelf);
+        Assert.False(menu.goUpArrow.activeSelf);
         Assert.Equal("1° - " + Environment.UserName + " - 70.0", stats.text);
         Keys("D", 0.3f);
         Assert.Equal("Custom levels", TextOf("Custom Label").text);
@@ -314,6 +321,7 @@ public class JobTests : GameTest
         Host.Wait(1.5f);
         Keys("S", 0.5f);
         Assert.Equal("Custom Levels Screen", Scene);
+        Assert.False(CustomScreen.Instance.goRightArrow.activeSelf);
         Keys("S", 0.5f);
         Assert.Equal("Menu Screen", Scene);
     }
@@ -337,8 +345,19 @@ public class JobTests : GameTest
     [Fact]
     public void Steam_MenuKeysAwardTheLevelAchievements_AndZeroResetsThem()
     {
+        PlayLevel(2);
+        ShootAt(0.1f, (2.3f, "A"), (2.4f, ""));
+        SteamStatsAchievements.Instance.ResetAchievementsAndStats();
+        ShootAt(2.4f, (3.3f, "W"), (3.4f, ""));
+        SteamUserStats.GetStat(StatID.ST_GLOBAL_INT_TOTAL_BAD_GUYS.ToString(), out int killed);
+        Assert.Equal(1, killed);
+
         Host.Boot("Menu Screen");
         Host.Wait(0.1f);
+        Debug.isDebugBuild = false;
+        Keys("Alpha1");
+        Assert.False(Achieved(AchievementID.ACH_COMPLETED_LEVEL_1));
+        Debug.isDebugBuild = true;
         Keys("Alpha1 Alpha2 Alpha3 Alpha4 Alpha5");
         for (AchievementID id = AchievementID.ACH_COMPLETED_LEVEL_1; id <= AchievementID.ACH_COMPLETED_LEVEL_5; id++)
             Assert.True(Achieved(id));
@@ -385,7 +404,11 @@ public class JobTests : GameTest
     {
         PlayLevel(2);
         Game_C game = Game_C.Instance;
-        Keys("Space", 2.7f);
+        Debug.isDebugBuild = false;
+        Keys("Space");
+        Assert.False(Overlord.Instance.godMode);
+        Debug.isDebugBuild = true;
+        Keys("Space", 2.6f);
         Assert.True(Overlord.Instance.godMode);
         Assert.False(game.hasLost);
         Assert.Equal(0, MoversOnScene);

@@ -21,8 +21,9 @@ public class RuleTests : GameTest
         save.SetBestTime(2, 20);
         Assert.Equal(30, save.GetBestTime(2, false));
         save.SetLevelAsCompleted(2, 64.2f, 2, false);
-        save.SetLevelAsCompleted(2, 64.2f, 1, false);
+        save.SetLevelAsCompleted(2, 64, 1, false);
         Assert.Equal(2, save.GetRank(2, false));
+        Assert.Equal(64.2f, save.GetBestTime(2, false));
 
         // An original level the save does not know counts as completed, a custom one not.
         Assert.True(save.GetCompletedStatusFromOriginalLevel(9));

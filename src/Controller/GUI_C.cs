@@ -358,7 +358,7 @@ namespace Controller
 			float timeOut = time / 8;
 			tweenMessageFadeIn = messageLabel.DOFade(1, timeIn);
 			messageLabel.text = message;
-			tweenMessageFadeOut = messageLabel.DOFade(0, timeOut).SetDelay(time - timeIn - timeOut);
+			tweenMessageFadeOut = messageLabel.DOFade(0, timeOut).SetDelay(time - timeOut);
 		}
 
 		public void StopShowingMessage()

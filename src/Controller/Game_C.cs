@@ -220,8 +220,8 @@ namespace Controller {
 				}
 			}
 
-			// Space toggles god mode in every build.
-			if(Input.GetKeyDown(KeyCode.Space))
+			// Space toggles god mode in development builds.
+			if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Space))
 			{
 				Overlord.Instance.godMode = !Overlord.Instance.godMode;
 			}

@@ -324,7 +324,7 @@ namespace Controller
                 {
                     // The time is shifted back by 25 / speed. At speed 50 and songPosition 12.5 it
                     // is 12.5 - 0.5, written as "12.00": [12.00, "enemy", "L", 50],
-                    string time = (Game_C.Instance.songPosition - 25f / speed).ToString("0.00");
+                    string time = (Game_C.Instance.songPosition - 25f / speed).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                     File.AppendAllText("Levels/" + speed + ".txt", "[" + time + ", \"enemy\", \"" + directionCode + "\", " + speed + "],\n");
                 }
             }

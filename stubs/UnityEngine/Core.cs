@@ -190,6 +190,9 @@ namespace UnityEngine
 
     public static class Debug
     {
+        // The host plays the scenes as the editor does, which counts as a development build.
+        public static bool isDebugBuild { get; set; } = true;
+
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
