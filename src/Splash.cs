@@ -31,11 +31,11 @@ public class Splash : MonoBehaviour
     {
         // A zero-duration fade hides the logo at once. The logo then appears after 0.5 s, gains
         // its words after another 0.25 s, and the scene activates 1.5 s later.
-        ShortcutExtensions46.DOFade(logoImage, 0f, 0f);
+        logoImage.DOFade(0f, 0f);
 
         yield return new WaitForSeconds(.5f);
 
-        ShortcutExtensions46.DOFade(logoImage, 1f, 0f);
+        logoImage.DOFade(1f, 0f);
         logoImage.sprite = sprSplashWithIcon;
 
         GetComponent<AudioSource>().PlayOneShot(sndSplash);
