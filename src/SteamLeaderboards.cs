@@ -187,7 +187,7 @@ public class SteamLeaderboards : MonoBehaviour
             return string.Empty;
         }
 
-        float calculatedScore = firstPlaceEntryUserScore * 1f / 1000;
+        float calculatedScore = firstPlaceEntryUserScore / 1000f;
         string tempString = firstPlaceEntryUserName.Length > 14 ? firstPlaceEntryUserName.Substring(0, 14) : firstPlaceEntryUserName;
         return "1° - " + tempString + " - " + calculatedScore.ToString("00.0");
     }

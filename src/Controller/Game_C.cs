@@ -325,7 +325,7 @@ namespace Controller {
 			int currentLevel = (Overlord.Instance.isCustomLevel) ? Overlord.Instance.currentCustomLevel : Overlord.Instance.currentLevel;
 			// The saved time for a built-in level puts the level number in the first decimal, such
 			// as 64.3 for level 3; custom levels always save 64.
-			float niceTime = (Overlord.Instance.isCustomLevel) ? 64f : 64f + Overlord.Instance.currentLevel * 1.0f / 10;
+			float niceTime = (Overlord.Instance.isCustomLevel) ? 64f : 64f + Overlord.Instance.currentLevel / 10f;
 			Debug.Log("saving time for level " + Overlord.Instance.currentLevel + " as " + niceTime);
 			SaveLoad.Instance.SetLevelAsCompleted(currentLevel, niceTime, rankObtained, Overlord.Instance.isCustomLevel);
 			SaveLoad.Instance.Save();

@@ -235,7 +235,7 @@ namespace Controller
             }
 
             // Adds up to 1 to each scale axis over 0.2 seconds, with vibrato 1 and elasticity 0.1.
-            dpadTween = dpadTransf.DOPunchScale(Vector3.one * 1f, 0.2f, 1, 0.1f);
+            dpadTween = dpadTransf.DOPunchScale(Vector3.one, 0.2f, 1, 0.1f);
         }
 
         /// <summary>
@@ -249,7 +249,7 @@ namespace Controller
                 dpadTransf1.localScale = Vector3.one;
             }
 
-            dpadTween1 = dpadTransf1.DOPunchScale(Vector3.one * 1f, 0.2f, 1, 0.1f);
+            dpadTween1 = dpadTransf1.DOPunchScale(Vector3.one, 0.2f, 1, 0.1f);
 
 
             if (dpadTween2 != null && dpadTween2.IsActive())
@@ -258,7 +258,7 @@ namespace Controller
                 dpadTransf2.localScale = Vector3.one;
             }
 
-            dpadTween2 = dpadTransf2.DOPunchScale(Vector3.one * 1f, 0.2f, 1, 0.1f);
+            dpadTween2 = dpadTransf2.DOPunchScale(Vector3.one, 0.2f, 1, 0.1f);
         }
 
         private void Get_Screen_Controller_Instance()
