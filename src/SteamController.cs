@@ -14,8 +14,7 @@ public class SteamController : MonoBehaviour
     private void OnEnable()
     {
         if (SteamManager.Initialized) {
-            string name = SteamFriends.GetPersonaName();
-            Debug.Log(name);
+            Debug.Log(SteamFriends.GetPersonaName());
         }
     }
 

@@ -168,9 +168,9 @@ public class SteamLeaderboards : MonoBehaviour
         }
         // Rounds to one decimal before converting to milliseconds, so 12.34 s becomes 12.3 and is
         // stored as a score of 12300. The parse uses the current culture.
-        bool success = float.TryParse(seconds.ToString("0.0"), out float max2Second);
+        bool success = float.TryParse(seconds.ToString("0.0"), out float roundedSeconds);
         Debug.Log("parsing " + success);
-        int score = success ? (int)(max2Second * 1000) : (int)(seconds * 1000);
+        int score = success ? (int)(roundedSeconds * 1000) : (int)(seconds * 1000);
 
         SteamAPICall_t handle = SteamUserStats.UploadLeaderboardScore(leaderboard, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, score, null, 0);
         leaderboardScoreUploaded.Set(handle);
@@ -188,8 +188,8 @@ public class SteamLeaderboards : MonoBehaviour
         }
 
         float calculatedScore = firstPlaceEntryUserScore / 1000f;
-        string tempString = firstPlaceEntryUserName.Length > 14 ? firstPlaceEntryUserName.Substring(0, 14) : firstPlaceEntryUserName;
-        return "1° - " + tempString + " - " + calculatedScore.ToString("00.0");
+        string shownName = firstPlaceEntryUserName.Length > 14 ? firstPlaceEntryUserName.Substring(0, 14) : firstPlaceEntryUserName;
+        return "1° - " + shownName + " - " + calculatedScore.ToString("00.0");
     }
 
     public static SteamLeaderboards Instance { get { return instance; } }

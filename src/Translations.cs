@@ -26,17 +26,15 @@ public static class Translations{
     // The JSON file is loaded and parsed again on every call.
     TextAsset jsonFile = Resources.Load<TextAsset>(pathToJSON);
     if (jsonFile != null){
-      string jsonString = jsonFile.text;
-      var n = SimpleJSON.JSON.Parse(jsonString);
+      JSONNode translations = JSON.Parse(jsonFile.text);
 
       string langKey;
       // Any language outside the map falls back to English.
-      bool shouldSucceed = languageHash.TryGetValue(lang, out langKey);
-      if (!shouldSucceed){
+      if (!languageHash.TryGetValue(lang, out langKey)){
         langKey = "EN";
       }
 
-      return n[ID][langKey].Value;
+      return translations[ID][langKey].Value;
 
     }
 		// A missing translations file gives an empty string.
