@@ -86,7 +86,7 @@ namespace Controller
 			messageLabel = GameObject.Find("Message Label").GetComponent<Text>();
 
 			streakNumberLabel.enabled = false;
-			SetComboNumerPosition();
+			SetComboNumberPosition();
 
 			// Level 1 is the tutorial, so the timer and best times stay hidden until the phase
 			// ends; the streak word is shown only in phase 3.
@@ -122,7 +122,7 @@ namespace Controller
 			textScreenTimer.DOFade(alpha, time);
 		}
 
-		public void SetComboNumerPosition()
+		public void SetComboNumberPosition()
 		{
 			// The combo number sits at a different height on desktop than on other platforms.
 			float posYDelta = (Overlord.Instance.isDesktop) ? -275 : 16;
