@@ -26,7 +26,7 @@ namespace Controller {
 		public bool hasWon;									// Keeps track if the player has won
 		public bool hasRotatedCamera;						// Keeps track if camera needs to rotate
 		public bool canCount;								// Keeps track if the timing should go on.
-		public float songPosition;							// A double that keeps track of the position in the song's timeline
+		public float songPosition;							// Keeps track of the position in the song's timeline
 		public double dspsTimeSong;							// The initial time of play of the song.
 		public float offsetTime;							// Used to synchronize song and color changes
 		public float startTime;								// Time in seconds to start the song. (Used during tutorial)
