@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of JOBS.md, in its order, each going through the scenes that the host builds.
+/// One test a job that the game does, each going through the scenes that the host builds.
 /// </summary>
 public class JobTests : GameTest
 {
